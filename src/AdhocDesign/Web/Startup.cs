@@ -33,6 +33,8 @@ namespace evrilix.Reporting.AdhocDesign.Web
 
             services.AddResponseCaching();
             services.AddMvc();
+            services.AddHttpContextAccessor();
+            services.AddAdhocDesigner();
         }
 
         public void Configure(IApplicationBuilder app, IWebHostEnvironment env)
@@ -60,6 +62,9 @@ namespace evrilix.Reporting.AdhocDesign.Web
             // Responses already served by the static file middleware end the pipeline before this
             // point, so this cache never sees them.
             app.UseResponseCaching();
+            app.UseRouting();
+            app.UseAdhocDesigner();
+            app.UseEndpoints(endpoints => endpoints.MapControllerRoute("Default", "{controller=Home}/{action=Index}/{id?}"));
         }
     }
 }

@@ -169,7 +169,7 @@ namespace evrilix.Reporting.AdhocDesign.Web
           newCacheControl += ",";
         }
 
-        newCacheControl += $"max-age={cacheControlHeaderValue.MaxAge.Value}";
+        newCacheControl += $"max-age={(int)cacheControlHeaderValue.MaxAge.Value.TotalSeconds}";
       }
 
       // Add throws ArgumentException if Cache-Control is already on the response, so call this

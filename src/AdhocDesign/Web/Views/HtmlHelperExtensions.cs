@@ -79,7 +79,7 @@ namespace evrilix.Reporting.AdhocDesign.Web.Views
       }
       else
       {
-        content.Append(" href=\"").Append(new UrlHelper(helper.ViewContext).RouteUrl("Default", url)).Append("\"");
+        content.Append(" href=\"").Append(((IUrlHelperFactory)helper.ViewContext.HttpContext.RequestServices.GetService(typeof(IUrlHelperFactory))).GetUrlHelper(helper.ViewContext).RouteUrl("Default", url)).Append("\"");
       }
       // With the defaults and icon "gear" this gives "ui-btn ui-corner-all min-border-radius
       // ui-shadow ui-nodisc-icon ui-alt-icon ui-mini ui-btn-inline ui-btn-icon-left ui-icon-gear".
