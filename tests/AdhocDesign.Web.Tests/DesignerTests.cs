@@ -5,7 +5,10 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using evrilix.Reporting.AdhocDesign.Web;
+using evrilix.Reporting.AdhocDesign.Web.Views;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -65,6 +68,36 @@ namespace AdhocDesign.Web.Tests
       string page = await (await _host.Client.SendAsync(request)).Content.ReadAsStringAsync();
 
       Assert.Contains("staticContentUrl: 'https://127.0.0.1/AdhocEmbeddedResource/'", page);
+
+      request = new HttpRequestMessage(HttpMethod.Get, request.RequestUri);
+      request.Headers.Add("X-Forwarded-Host", "localhost:8080, 127.0.0.1");
+      page = await (await _host.Client.SendAsync(request)).Content.ReadAsStringAsync();
+
+      Assert.Contains("staticContentUrl: 'http://localhost:8080/AdhocEmbeddedResource/'", page);
+    }
+
+    [Fact]
+    public void AbsoluteUrlEndsWithOneSlashOnlyForADirectory()
+    {
+      DefaultHttpContext context = new DefaultHttpContext();
+      context.Request.Scheme = "http";
+      context.Request.Host = new HostString("localhost");
+      context.Request.PathBase = "/MyApp";
+
+      Assert.Equal("http://localhost/MyApp/Content/js/", WebHelper.GetAbsoluteUrl(context, "~/Content/js"));
+      Assert.Equal("http://localhost/MyApp/Content/js/", WebHelper.GetAbsoluteUrl(context, "~/Content/js/"));
+      Assert.Equal("http://localhost/MyApp/Content/Styles.css", WebHelper.GetAbsoluteUrl(context, "~/Content/Styles.css"));
+    }
+
+    [Fact]
+    public void LinkButtonTooltipStaysInsideItsAttribute()
+    {
+      using IServiceScope scope = _host.Services.CreateScope();
+      IHtmlHelper html = scope.ServiceProvider.GetRequiredService<IHtmlHelper>();
+
+      string link = html.JqmLinkButton("Save", "#", tooltipText: "Don't <b>").ToString();
+
+      Assert.Contains(" title='Don&#x27;t &lt;b&gt;'>Save</a>", link);
     }
 
     /// <summary>

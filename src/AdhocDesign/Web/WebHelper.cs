@@ -69,8 +69,13 @@ namespace evrilix.Reporting.AdhocDesign.Web
     public static string GetAbsoluteUrl(HttpContext httpContext, string fileUrl)
     {
       UrlHelper urlHelper = new UrlHelper(new ActionContext(httpContext, new RouteData(), new ActionDescriptor()));
-      // A slash is always appended, so "~/Content/js" under "/MyApp" becomes "/MyApp/Content/js/".
-      string virtualPathUrl = urlHelper.Content(fileUrl) + "/";
+      // A slash is appended to a directory path, so "~/Content/js" under "/MyApp" becomes
+      // "/MyApp/Content/js/"; a path with a file name or an ending slash stays as it is.
+      string virtualPathUrl = urlHelper.Content(fileUrl);
+      if (!virtualPathUrl.EndsWith("/") && !Path.HasExtension(virtualPathUrl))
+      {
+        virtualPathUrl += "/";
+      }
       return GetServerAdress(httpContext, false).TrimEnd('/') + virtualPathUrl;
     }
 
@@ -93,7 +98,13 @@ namespace evrilix.Reporting.AdhocDesign.Web
         UriBuilder ub = new UriBuilder(uri);
         if (forwardedHost != null)
         {
-          ub.Host = forwardedHost;
+          // The first host of a proxy list is the one the browser asked for; it may carry a port.
+          HostString host = new HostString(forwardedHost.Split(',')[0].Trim());
+          ub.Host = host.Host;
+          if (host.Port.HasValue)
+          {
+            ub.Port = host.Port.Value;
+          }
         }
         if (forwardedProto != null)
         {

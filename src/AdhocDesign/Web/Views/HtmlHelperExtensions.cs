@@ -123,7 +123,7 @@ namespace evrilix.Reporting.AdhocDesign.Web.Views
 
       if (!String.IsNullOrWhiteSpace(tooltipText))
       {
-        content.AppendFormat(" title='{0}'", tooltipText);
+        content.AppendFormat(" title='{0}'", helper.Encode(tooltipText));
       }
 
       content.Append(">").Append(helper.Encode(text)).Append("</a>");
@@ -162,8 +162,7 @@ namespace evrilix.Reporting.AdhocDesign.Web.Views
       // later renders.
       if (_dataMiniAttribute == null)
       {
-        _dataMiniAttribute = new Dictionary<string, object>(capacity: 1);
-        _dataMiniAttribute.Add("data-mini", "true");
+        _dataMiniAttribute = new Dictionary<string, object>(capacity: 1) { { "data-mini", "true" } };
       }
       return _dataMiniAttribute;
     }
