@@ -32,8 +32,7 @@ namespace evrilix.Reporting.AdhocDesign.Web
     /// <returns></returns>
     public static IActionResult ResultValue(string content)
     {
-      ContentResult result = new ContentResult() { Content = content, StatusCode = (int)HttpStatusCode.OK };
-      return result;
+      return new ContentResult() { Content = content, StatusCode = (int)HttpStatusCode.OK };
     }
 
     /// <summary>
@@ -47,8 +46,7 @@ namespace evrilix.Reporting.AdhocDesign.Web
     public static IActionResult ResultValue(string content, Encoding encoding, MediaTypeHeaderValue mediaType)
     {
       // Only the bare media type is copied into ContentType, for example "text/xml".
-      ContentResult result = new ContentResult() { Content = content, ContentType = mediaType.MediaType, StatusCode = (int)HttpStatusCode.OK };
-      return result;
+      return new ContentResult() { Content = content, ContentType = mediaType.MediaType, StatusCode = (int)HttpStatusCode.OK };
     }
 
     /// <summary>
@@ -63,20 +61,17 @@ namespace evrilix.Reporting.AdhocDesign.Web
     {
       // This uses Newtonsoft's default settings. A null content serializes to "null", and with no
       // ContentType set, MVC sends text/plain; charset=utf-8.
-      ContentResult result = new ContentResult() { Content = JsonConvert.SerializeObject(content), StatusCode = (int)code };
-      return result;
+      return new ContentResult() { Content = JsonConvert.SerializeObject(content), StatusCode = (int)code };
     }
     
     public static IActionResult CreateResponse(HttpRequest request, object content, HttpStatusCode code)
     {
-      ContentResult result = new ContentResult() { Content = JsonConvert.SerializeObject(content), StatusCode = (int)code };
-      return result;
+      return new ContentResult() { Content = JsonConvert.SerializeObject(content), StatusCode = (int)code };
     }
 
     public static IActionResult ResultValue(string content, HttpStatusCode code)
     {
-      ContentResult result = new ContentResult() { Content = content, StatusCode = (int)code };
-      return result;
+      return new ContentResult() { Content = content, StatusCode = (int)code };
     }
 
     /// <summary>
@@ -189,14 +184,12 @@ namespace evrilix.Reporting.AdhocDesign.Web
 
     public static IActionResult ResultValue(HttpStatusCode code)
     {
-      StatusCodeResult result = new StatusCodeResult((int)code);
-      return result;
+      return new StatusCodeResult((int)code);
     }
 
     public static IActionResult Empty()
     {
-      var result = new EmptyResult();
-      return result;
+      return new EmptyResult();
     }
 
     /// <summary>
