@@ -55,9 +55,8 @@ namespace evrilix.Reporting.AdhocDesign.Web.Views
 
       // A null url is not a string, so it takes the route branch below and links to the "Default"
       // route. An empty string or "#" emits no href at all.
-      if (url is string)
+      if (url is string urlText)
       {
-        string urlText = (string)url;
         if (!String.IsNullOrEmpty(urlText) && urlText != "#")
         {
           content.Append(" href=\"");
@@ -180,8 +179,8 @@ namespace evrilix.Reporting.AdhocDesign.Web.Views
       // The segment has the same text as AdhocWebDesigner.EMBEDDED_RESOURCE_ROUTE_NAME but is
       // written out here. An app at "/MyApp" with "css/x.css" gives
       // "/MyApp/AdhocEmbeddedResource/css/x.css".
-      var stuffString = new UrlHelper(helper.ViewContext).Content("~/") + "AdhocEmbeddedResource/";
-      return new HtmlString(helper.Encode(stuffString + relativeFilePath));
+      var embeddedResourceUrl = new UrlHelper(helper.ViewContext).Content("~/") + "AdhocEmbeddedResource/";
+      return new HtmlString(helper.Encode(embeddedResourceUrl + relativeFilePath));
     }
     /// <summary>
     /// Renders a link element whose literal is 'Close' with an included jQuery Mobile-specific rendering ('data-rel="back"').
